@@ -20,7 +20,7 @@ namespace EADprojectLanvetro.Controllers
         {
             if(Session["user"] == null)
             {
-                return View("index");
+                return View("Index");
             }
             LogIn User = new LogIn();
             User = (LogIn)Session["user"];

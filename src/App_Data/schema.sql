@@ -1,0 +1,8 @@
+-- The site's tables (SocialCornerEntities3), for SQLite: sqlite3 App_Data/SocialCorner.db < App_Data/schema.sql
+CREATE TABLE Users (UserName TEXT PRIMARY KEY, Password TEXT, Status TEXT, img TEXT, cover TEXT);
+CREATE TABLE LogIns (UserName TEXT PRIMARY KEY, Password TEXT, Role TEXT);
+CREATE TABLE Posts (PostId INTEGER PRIMARY KEY AUTOINCREMENT, UserName TEXT, Path TEXT);
+CREATE TABLE Comments (CommentId INTEGER PRIMARY KEY AUTOINCREMENT, PostId INTEGER, UserName TEXT, Text TEXT);
+CREATE TABLE Likeds (Id INTEGER PRIMARY KEY AUTOINCREMENT, PostId INTEGER, UserName TEXT, "Like" TEXT);
+CREATE TABLE Friends (Id INTEGER PRIMARY KEY AUTOINCREMENT, UserName TEXT, Friend TEXT, Status TEXT);
+CREATE TABLE Msgs (Id INTEGER PRIMARY KEY AUTOINCREMENT, Sender TEXT, Reciever TEXT, Message TEXT);

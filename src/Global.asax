@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="EADprojectLanvetro.MvcApplication" Language="C#" %>
