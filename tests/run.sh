@@ -1,0 +1,115 @@
+#!/usr/bin/env bash
+# Builds the site, serves a copy of it on a fresh database (run.sh: nginx + fastcgi-mono-server4 on
+# 127.0.0.1:8080), drives each job over HTTP with curl as a browser would, checks the pages and the
+# database, stops the servers it started and prints "N passed, N failed".
+set -u
+cd "$(dirname "$0")/.."
+dotnet build src -nologo -v q || exit 1
+tmp=$(mktemp -d)
+cp -r src "$tmp/site"
+rm -f "$tmp/site/App_Data/SocialCorner.db" "$tmp/site/Images/"*
+setsid ./run.sh "$tmp/site" > "$tmp/run.log" 2>&1 &
+pid=$!
+trap 'kill -- -$pid 2>/dev/null; sleep 1; rm -rf "$tmp"' EXIT
+B=http://127.0.0.1:8080
+for i in $(seq 60); do curl -s -o /dev/null "$B/" && break; sleep 1; done
+passed=0 failed=0
+
+# as USER [curl arguments] PATH: the page that USER (a cookie jar) gets; the redirect, if any, in $where
+as() { local jar="$tmp/$1.jar"; shift; page=$(curl -s -c "$jar" -b "$jar" -w '\n>%{redirect_url}' "${@:1:$#-1}" "$B${@: -1}"); where=${page##*$'\n>'}; page=${page%$'\n>'*}; }
+sql() { sqlite3 "$tmp/site/App_Data/SocialCorner.db" "$1"; }
+has() { grep -qF -- "$1" <<< "$page"; }
+check() { local name=$1; shift; if "$@"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAIL: $name"; fi; }
+printf 'GIF89a first' > "$tmp/a.gif"; printf 'GIF89a second' > "$tmp/b.gif"
+
+# J1 public pages
+as guest /; check "J1 landing page has the log-in form" has 'action="/Home/LogIn"'
+as guest /Home/About; check "J1 About" has '<h2>About</h2>'
+as guest /Home/LearnMore; check "J1 LearnMore" has '<h2>Learn more</h2>'
+
+# J2 sign up, and the name check
+as guest /Home/SignUp; check "J2 SignUp form" has 'action="/Home/RegisterUser"'
+as guest -d UserName=ann -d Password=pw /Home/RegisterUser
+check "J2 RegisterUser makes User and LogIn rows" [ "$(sql "select u.Status, l.Role from Users u join LogIns l using (UserName) where UserName = 'ann'")" = "Ok|user" ]
+as guest /Home/ValidateUserName?name=ann; check "J2 a taken name is reported" has 'This name is taken'
+as guest /Home/ValidateUserName?name=nobody; check "J2 a free name is not" [ -z "${page//[[:space:]]/}" ]
+as guest -d UserName=bob -d Password=pw2 /Home/RegisterUser
+as guest -d UserName=root -d Password=rpw /Home/RegisterUser
+
+# J3 log in and out
+as ann -d UserName=ann -d Password=wrong /Home/LogIn; check "J3 a wrong password leads to SignUp" [ "$where" = "$B/Home/SignUp" ]
+as ann -d UserName=ann -d Password=pw /Home/LogIn; check "J3 a user goes to SitePage" [ "$where" = "$B/Home/SitePage" ]
+as bob -d UserName=bob -d Password=pw2 /Home/LogIn
+sql "update LogIns set Role = 'admin' where UserName = 'root'"
+as root -d UserName=root -d Password=rpw /Home/LogIn; check "J3 Role admin goes to Admin/AllPosts" [ "$where" = "$B/Admin/AllPosts" ]
+as guest -d UserName=bob -d Password=pw2 /Home/LogIn; as guest /Home/Logout
+check "J3 Logout ends the session" eval 'has "action=\"/Home/LogIn\"" && ! has Logout'
+
+# J4, J5 own page and new posts
+as ann /Home/SitePage; check "J4 SitePage" has '<h2>My page</h2>'
+as guest -F file=@"$tmp/a.gif" /Home/AddPost; check "J5 AddPost with no session shows the landing page" has 'action="/Home/LogIn"'
+as ann -F file=@"$tmp/a.gif" /Home/AddPost
+check "J5 AddPost saves the image and the post" eval 'cmp -s "$tmp/a.gif" "$tmp/site/Images/a.gif" && has "src=\"/Images/a.gif\"" && [ "$(sql "select UserName, Path from Posts")" = "ann|/Images/a.gif" ]'
+ann_post=$(sql "select PostId from Posts where UserName = 'ann'")
+as bob -F file=@"$tmp/b.gif" /Home/AddPost
+bob_post=$(sql "select PostId from Posts where UserName = 'bob'")
+as ann /Home/UserPost; check "J4 the own page shows own posts only" eval 'has "/Images/a.gif" && ! has "/Images/b.gif"'
+
+# J6 picture and cover
+as ann -F file=@"$tmp/b.gif" /Home/ChangePic; as ann -F file=@"$tmp/a.gif" /Home/ChangeCover
+check "J6 ChangePic and ChangeCover" [ "$(sql "select img, cover from Users where UserName = 'ann'")" = "/Images/b.gif|/Images/a.gif" ]
+check "J6 the picture is served" eval 'curl -s "$B/Images/b.gif" | cmp -s - "$tmp/b.gif"'
+
+# J7 like
+as ann /Home/LikePost?id=$bob_post; as ann /Home/LikePost?id=$bob_post
+check "J7 a like is kept once" [ "$(sql "select count(*), \"Like\" from Likeds where UserName = 'ann' and PostId = $bob_post")" = "1|ok" ]
+
+# J8 one post and its comments
+as ann -d id=$ann_post -d cat=first /Home/AddComment; check "J8 AddComment goes back to SitePage" [ "$where" = "$B/Home/SitePage" ]
+as bob /Home/UploadImg/$ann_post; check "J8 UploadImg shows the post and its comments" eval 'has "/Images/a.gif" && has "ann: first"'
+as bob -d id=$ann_post -d cat=second /Home/AddComment
+as ann /Home/SitePage; check "J4 SitePage shows each post's comments" has 'bob: second'
+
+# J9 delete own post
+as ann /Home/DelPost?id=$bob_post; check "J9 nobody deletes another user's post" [ "$(sql "select count(*) from Posts where PostId = $bob_post")" = 1 ]
+as bob -F file=@"$tmp/b.gif" /Home/AddPost; doomed=$(sql "select max(PostId) from Posts")
+as ann -d id=$doomed -d cat=gone /Home/AddComment
+as bob /Home/DelPost?id=$doomed
+check "J9 DelPost removes the post and its comments" [ "$(sql "select count(*) from Posts where PostId = $doomed")$(sql "select count(*) from Comments where PostId = $doomed")" = 00 ]
+
+# J10-J12 people, requests, friends
+as ann /Home/Others; check "J10 Others lists who is not a friend" eval 'has "value=\"bob\"" && ! has "value=\"ann\""'
+as ann -d Friend=bob /Home/FriendRequest
+check "J10 FriendRequest" eval '[ "$(sql "select Status from Friends where UserName = '"'ann'"' and Friend = '"'bob'"'")" = no ] && ! has "value=\"bob\""'
+as bob /Home/Requests; check "J11 Requests lists ann" has 'value="ann"'
+as bob -d Friend=ann /Home/AcceptRequest
+check "J11 AcceptRequest" eval '[ "$(sql "select Status from Friends")" = yes ] && ! has "value=\"ann\""'
+as bob /Home/Requests; check "J11 an accepted request leaves Requests" eval '! has "value=\"ann\""'
+as bob /Home/Friends; check "J12 Friends lists ann" has 'value="ann"'
+
+# J13 messages
+as bob -d id=ann -d cat=hello /Home/Message; check "J13 Message answers Send" [ "$page" = Send ]
+as bob -d id=ann -d cat=again /Home/Message
+check "J13 a second message replaces the first" [ "$(sql "select Sender, Reciever, Message from Msgs")" = "bob|ann|again" ]
+as ann /Home/ShowMsgs; check "J13 ShowMsgs" has 'bob: again'
+
+# J14 home feed
+as ann /Home/UserHome; check "J14 UserHome shows own and friends' posts" eval 'has "/Images/a.gif" && has "/Images/b.gif"'
+
+# J15-J18 admin
+as root /Admin/AllPosts; check "J15 AllPosts lists every post" eval 'has "DelPost?id=$ann_post" && has "DelPost?id=$bob_post"'
+as root /Admin/LikePost?id=$ann_post; check "J17 admin LikePost" [ "$(sql "select count(*) from Likeds where UserName = 'root'")" = 1 ]
+as root -d id=$ann_post -d cat=checked /Admin/AddComment; check "J17 admin AddComment" [ "$(sql "select count(*) from Comments where Text = 'checked' and UserName is null")" = 1 ]
+as root /Admin/UploadImg/$ann_post; check "J17 admin UploadImg" eval 'has "checked" && has "action=\"/Admin/AddComment\""'
+as root /Admin/SitePage; check "J18 admin SitePage" has 'href="/Admin/ViewMember"'
+as root /Admin/ViewMember; check "J16 ViewMember" has 'DelMember?id=bob'
+as root /Admin/DelMember?id=bob
+rows() { sql "select (select count(*) from Users where UserName = '$1') || (select count(*) from LogIns where UserName = '$1') || (select count(*) from Posts where UserName = '$1') || (select count(*) from Friends where '$1' in (UserName, Friend)) || (select count(*) from Msgs where '$1' in (Sender, Reciever))"; }
+check "J16 DelMember leaves no row of bob" [ "$(rows bob)$(sql "select count(*) from Comments where PostId = $bob_post")" = 000000 ]
+check "J16 and ann's rows stay" [ "$(rows ann)" = 11100 ]
+as root /Admin/DelPost?id=$ann_post
+check "J15 admin DelPost removes the post and its comments" [ "$(sql "select count(*) from Posts")$(sql "select count(*) from Comments")" = 00 ]
+as root /Admin/Logout; check "J18 admin Logout" [ "$where" = "$B/" ]
+
+echo "$passed passed, $failed failed"
+[ "$failed" = 0 ]
