@@ -7,23 +7,17 @@ namespace EADprojectLanvetro.Models
     {
         public void AddLike(Liked like)
         {
-            SocialCornerEntities3 db = new SocialCornerEntities3();
-            db.Likeds.Add(like);
-            db.SaveChanges();
+            Save(like, EntityState.Added);
         }
 
         public void AddCmt(Comment comment)
         {
-            SocialCornerEntities3 db = new SocialCornerEntities3();
-            db.Comments.Add(comment);
-            db.SaveChanges();
+            Save(comment, EntityState.Added);
         }
 
         public void SavePost(Post post)
         {
-            SocialCornerEntities3 db = new SocialCornerEntities3();
-            db.Posts.Add(post);
-            db.SaveChanges();
+            Save(post, EntityState.Added);
         }
 
         public User FirstPerson(string userName)
@@ -34,18 +28,18 @@ namespace EADprojectLanvetro.Models
 
         public void ChPic(User user)
         {
-            Update(user);
+            Save(user, EntityState.Modified);
         }
 
         public void ChCover(User user)
         {
-            Update(user);
+            Save(user, EntityState.Modified);
         }
 
-        private void Update(User user)
+        private void Save(object entity, EntityState state)
         {
             SocialCornerEntities3 db = new SocialCornerEntities3();
-            db.Entry(user).State = EntityState.Modified;
+            db.Entry(entity).State = state;
             db.SaveChanges();
         }
     }
