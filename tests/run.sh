@@ -18,6 +18,8 @@ passed=0 failed=0
 # as USER [curl arguments] PATH: the page that USER (a cookie jar) gets; the redirect, if any, in $where
 as() { local jar="$tmp/$1.jar"; shift; page=$(curl -s -c "$jar" -b "$jar" -w '\n>%{redirect_url}' "${@:1:$#-1}" "$B${@: -1}"); where=${page##*$'\n>'}; page=${page%$'\n>'*}; }
 sql() { sqlite3 "$tmp/site/App_Data/SocialCorner.db" "$1"; }
+rows() { sql "select (select count(*) from Users where UserName = '$1') || (select count(*) from LogIns where UserName = '$1') || (select count(*) from Posts where UserName = '$1') || (select count(*) from Friends where '$1' in (UserName, Friend)) || (select count(*) from Msgs where '$1' in (Sender, Reciever))"; }
+path() { sql "select Path from Posts where PostId = $1"; }
 has() { grep -qF -- "$1" <<< "$page"; }
 check() { local name=$1; shift; if "$@"; then passed=$((passed + 1)); else failed=$((failed + 1)); echo "FAIL: $name"; fi; }
 printf 'GIF89a first' > "$tmp/a.gif"; printf 'GIF89a second' > "$tmp/b.gif"
@@ -31,6 +33,8 @@ as guest /Home/LearnMore; check "J1 LearnMore" has '<h2>Learn more</h2>'
 as guest /Home/SignUp; check "J2 SignUp form" has 'action="/Home/RegisterUser"'
 as guest -d UserName=ann -d Password=pw /Home/RegisterUser
 check "J2 RegisterUser makes User and LogIn rows" [ "$(sql "select u.Status, l.Role from Users u join LogIns l using (UserName) where UserName = 'ann'")" = "Ok|user" ]
+check "J2 no password is stored as typed" [ "$(sql "select count(*) from Users, LogIns where 'pw' in (Users.Password, LogIns.Password)")" = 0 ]
+as guest -d UserName=ann -d Password=other /Home/RegisterUser; check "J2 a taken name leads back to SignUp" has 'action="/Home/RegisterUser"'
 as guest /Home/ValidateUserName?name=ann; check "J2 a taken name is reported" has 'This name is taken'
 as guest /Home/ValidateUserName?name=nobody; check "J2 a free name is not" [ -z "${page//[[:space:]]/}" ]
 as guest -d UserName=bob -d Password=pw2 /Home/RegisterUser
@@ -48,17 +52,22 @@ check "J3 Logout ends the session" eval 'has "action=\"/Home/LogIn\"" && ! has L
 # J4, J5 own page and new posts
 as ann /Home/SitePage; check "J4 SitePage" has '<h2>My page</h2>'
 as guest -F file=@"$tmp/a.gif" /Home/AddPost; check "J5 AddPost with no session shows the landing page" has 'action="/Home/LogIn"'
+as ann -F x=1 /Home/AddPost; check "J5 AddPost with no file goes back to SitePage" [ "$where" = "$B/Home/SitePage" ]
 as ann -F file=@"$tmp/a.gif" /Home/AddPost
-check "J5 AddPost saves the image and the post" eval 'cmp -s "$tmp/a.gif" "$tmp/site/Images/a.gif" && has "src=\"/Images/a.gif\"" && [ "$(sql "select UserName, Path from Posts")" = "ann|/Images/a.gif" ]'
-ann_post=$(sql "select PostId from Posts where UserName = 'ann'")
-as bob -F file=@"$tmp/b.gif" /Home/AddPost
-bob_post=$(sql "select PostId from Posts where UserName = 'bob'")
-as ann /Home/UserPost; check "J4 the own page shows own posts only" eval 'has "/Images/a.gif" && ! has "/Images/b.gif"'
+ann_post=$(sql "select PostId from Posts where UserName = 'ann'"); ann_path=$(path $ann_post)
+check "J5 AddPost saves the image and the post" eval 'cmp -s "$tmp/a.gif" "$tmp/site$ann_path" && has "src=\"$ann_path\""'
+as bob -F file=@"$tmp/b.gif;filename=a.gif" /Home/AddPost
+bob_post=$(sql "select PostId from Posts where UserName = 'bob'"); bob_path=$(path $bob_post)
+check "J5 an image of the same name keeps the other" eval 'curl -s "$B$ann_path" | cmp -s - "$tmp/a.gif"'
+as ann -F file=@"$tmp/a.gif;filename=a.aspx" /Home/AddPost
+check "J5 a file that is no image is not saved" [ "$(sql "select count(*) from Posts")$(ls "$tmp/site/Images" | grep -c aspx)" = 20 ]
+as ann /Home/UserPost; check "J4 the own page shows own posts only" eval 'has "$ann_path" && ! has "$bob_path"'
 
 # J6 picture and cover
+as guest -F file=@"$tmp/a.gif" /Home/ChangePic; check "J6 ChangePic with no session shows the landing page" has 'action="/Home/LogIn"'
 as ann -F file=@"$tmp/b.gif" /Home/ChangePic; as ann -F file=@"$tmp/a.gif" /Home/ChangeCover
-check "J6 ChangePic and ChangeCover" [ "$(sql "select img, cover from Users where UserName = 'ann'")" = "/Images/b.gif|/Images/a.gif" ]
-check "J6 the picture is served" eval 'curl -s "$B/Images/b.gif" | cmp -s - "$tmp/b.gif"'
+check "J6 ChangePic and ChangeCover" eval '[[ "$(sql "select img || cover from Users where UserName = '"'ann'"'")" == /Images/*b.gif/Images/*a.gif ]]'
+check "J6 the picture is served" eval 'curl -s "$B$(sql "select img from Users where UserName = '"'ann'"'")" | cmp -s - "$tmp/b.gif"'
 
 # J7 like
 as ann /Home/LikePost?id=$bob_post; as ann /Home/LikePost?id=$bob_post
@@ -66,7 +75,7 @@ check "J7 a like is kept once" [ "$(sql "select count(*), \"Like\" from Likeds w
 
 # J8 one post and its comments
 as ann -d id=$ann_post -d cat=first /Home/AddComment; check "J8 AddComment goes back to SitePage" [ "$where" = "$B/Home/SitePage" ]
-as bob /Home/UploadImg/$ann_post; check "J8 UploadImg shows the post and its comments" eval 'has "/Images/a.gif" && has "ann: first"'
+as bob /Home/UploadImg/$ann_post; check "J8 UploadImg shows the post and its comments" eval 'has "$ann_path" && has "ann: first"'
 as bob -d id=$ann_post -d cat=second /Home/AddComment
 as ann /Home/SitePage; check "J4 SitePage shows each post's comments" has 'bob: second'
 
@@ -81,6 +90,7 @@ check "J9 DelPost removes the post and its comments" [ "$(sql "select count(*) f
 as ann /Home/Others; check "J10 Others lists who is not a friend" eval 'has "value=\"bob\"" && ! has "value=\"ann\""'
 as ann -d Friend=bob /Home/FriendRequest
 check "J10 FriendRequest" eval '[ "$(sql "select Status from Friends where UserName = '"'ann'"' and Friend = '"'bob'"'")" = no ] && ! has "value=\"bob\""'
+as ann /Home/UserHome; check "J14 a pending request shows no posts in UserHome" eval '! has "$bob_path"'
 as bob /Home/Requests; check "J11 Requests lists ann" has 'value="ann"'
 as bob -d Friend=ann /Home/AcceptRequest
 check "J11 AcceptRequest" eval '[ "$(sql "select Status from Friends")" = yes ] && ! has "value=\"ann\""'
@@ -94,9 +104,12 @@ check "J13 a second message replaces the first" [ "$(sql "select Sender, Recieve
 as ann /Home/ShowMsgs; check "J13 ShowMsgs" has 'bob: again'
 
 # J14 home feed
-as ann /Home/UserHome; check "J14 UserHome shows own and friends' posts" eval 'has "/Images/a.gif" && has "/Images/b.gif"'
+as ann /Home/UserHome; check "J14 UserHome shows own and friends' posts" eval 'has "$ann_path" && has "$bob_path"'
 
 # J15-J18 admin
+as guest /Admin/LikePost?id=$ann_post; check "J17 LikePost with no session leads to the landing page" [ "$where" = "$B/" ]
+as guest /Admin/DelMember?id=bob; as bob /Admin/DelPost?id=$ann_post
+check "J15 J16 only an admin deletes" [ "$(rows bob)$(path $ann_post)" = "11111$ann_path" ]
 as root /Admin/AllPosts; check "J15 AllPosts lists every post" eval 'has "DelPost?id=$ann_post" && has "DelPost?id=$bob_post"'
 as root /Admin/LikePost?id=$ann_post; check "J17 admin LikePost" [ "$(sql "select count(*) from Likeds where UserName = 'root'")" = 1 ]
 as root -d id=$ann_post -d cat=checked /Admin/AddComment; check "J17 admin AddComment" [ "$(sql "select count(*) from Comments where Text = 'checked' and UserName is null")" = 1 ]
@@ -104,7 +117,6 @@ as root /Admin/UploadImg/$ann_post; check "J17 admin UploadImg" eval 'has "check
 as root /Admin/SitePage; check "J18 admin SitePage" has 'href="/Admin/ViewMember"'
 as root /Admin/ViewMember; check "J16 ViewMember" has 'DelMember?id=bob'
 as root /Admin/DelMember?id=bob
-rows() { sql "select (select count(*) from Users where UserName = '$1') || (select count(*) from LogIns where UserName = '$1') || (select count(*) from Posts where UserName = '$1') || (select count(*) from Friends where '$1' in (UserName, Friend)) || (select count(*) from Msgs where '$1' in (Sender, Reciever))"; }
 check "J16 DelMember leaves no row of bob" [ "$(rows bob)$(sql "select count(*) from Comments where PostId = $bob_post")" = 000000 ]
 check "J16 and ann's rows stay" [ "$(rows ann)" = 11100 ]
 as root /Admin/DelPost?id=$ann_post

@@ -15,6 +15,15 @@ namespace EADprojectLanvetro.Controllers
         {
             repo = obj;
         }
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            LogIn user = (LogIn)Session["user"];
+            LogIn log = user == null ? null : new SocialCornerEntities3().LogIns.FirstOrDefault(x => x.UserName.Equals(user.UserName));
+            if (log == null || !log.Role.Split(' ')[0].Equals("admin"))
+            {
+                filterContext.Result = RedirectToAction("Index", "Home");
+            }
+        }
         // GET: Admin
 
         public ActionResult SitePage()
@@ -40,8 +49,10 @@ namespace EADprojectLanvetro.Controllers
                 db.SaveChanges();
             }
             post = db.Posts.FirstOrDefault(x => x.PostId == PID);
-            db.Posts.Remove(post);
-            db.SaveChanges();
+            if(post!=null){
+                db.Posts.Remove(post);
+                db.SaveChanges();
+            }
 
             return View("ApproveRequest",db.Posts.Select(x => x).ToList());
         }
@@ -129,7 +140,11 @@ namespace EADprojectLanvetro.Controllers
         {
             SocialCornerEntities3 db = new SocialCornerEntities3();
             Post po = new Post();
-            po = db.Posts.First(x => x.PostId == id);
+            po = db.Posts.FirstOrDefault(x => x.PostId == id);
+            if (po == null)
+            {
+                return HttpNotFound();
+            }
             ViewBag.Comment = db.Comments.Where( x => x.PostId==id ).Select(x => x);
             return View("UploadImg",po);
         }

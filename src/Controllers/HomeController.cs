@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 using System.Web.Mvc;
 
 namespace EADprojectLanvetro.Controllers
@@ -15,6 +16,15 @@ namespace EADprojectLanvetro.Controllers
         {
             repo = obj;
         }
+        private static readonly string[] imageTypes = { ".jpg", ".jpeg", ".png", ".gif", ".bmp", ".webp" };
+        private static readonly string[] openActions = { "Index", "About", "LearnMore", "SignUp", "LogIn", "Logout", "RegisterUser", "ValidateUserName", "AddPost", "UploadImg" };
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (Session["user"] == null && !openActions.Contains(filterContext.ActionDescriptor.ActionName))
+            {
+                filterContext.Result = View("Index");
+            }
+        }
         [HttpPost]
         public ActionResult AddPost(Post newRecord)
         {
@@ -25,7 +35,11 @@ namespace EADprojectLanvetro.Controllers
             LogIn User = new LogIn();
             User = (LogIn)Session["user"];
             var file = Request.Files["file"];
-            var fileName = System.IO.Path.GetFileName(file.FileName);
+            if (file == null || !imageTypes.Contains(System.IO.Path.GetExtension(file.FileName).ToLower()))
+            {
+                return RedirectToAction("SitePage");
+            }
+            var fileName = Guid.NewGuid() + "_" + System.IO.Path.GetFileName(file.FileName);
             string path = Server.MapPath("/Images/" + fileName);
             file.SaveAs(path);
             newRecord.Path = "/Images/" + fileName;
@@ -53,7 +67,11 @@ namespace EADprojectLanvetro.Controllers
             LogIn login = new LogIn();
             login = (LogIn)Session["user"];
             var file = Request.Files["file"];
-            var fileName = System.IO.Path.GetFileName(file.FileName);
+            if (file == null || !imageTypes.Contains(System.IO.Path.GetExtension(file.FileName).ToLower()))
+            {
+                return RedirectToAction("SitePage");
+            }
+            var fileName = Guid.NewGuid() + "_" + System.IO.Path.GetFileName(file.FileName);
             string path = Server.MapPath("/Images/" + fileName);
             file.SaveAs(path);
            
@@ -73,7 +91,11 @@ namespace EADprojectLanvetro.Controllers
             LogIn login = new LogIn();
             login = (LogIn)Session["user"];
             var file = Request.Files["file"];
-            var fileName = System.IO.Path.GetFileName(file.FileName);
+            if (file == null || !imageTypes.Contains(System.IO.Path.GetExtension(file.FileName).ToLower()))
+            {
+                return RedirectToAction("SitePage");
+            }
+            var fileName = Guid.NewGuid() + "_" + System.IO.Path.GetFileName(file.FileName);
             string path = Server.MapPath("/Images/" + fileName);
             file.SaveAs(path);
 
@@ -259,8 +281,8 @@ namespace EADprojectLanvetro.Controllers
         {
 
             SocialCornerEntities3 db = new SocialCornerEntities3();
-            LogIn login = db.LogIns.Where(x => x.UserName.Equals(logIn.UserName) && x.Password.Equals(logIn.Password)).FirstOrDefault();
-            if (login != null)
+            LogIn login = db.LogIns.Where(x => x.UserName.Equals(logIn.UserName)).FirstOrDefault();
+            if (login != null && Crypto.VerifyHashedPassword(login.Password, logIn.Password ?? ""))
             {
                 string[] parts = login.Role.Split(' ');
 
@@ -294,8 +316,11 @@ namespace EADprojectLanvetro.Controllers
             fr.UserName = login.UserName;
             fr.Status = "no";
             SocialCornerEntities3 db = new SocialCornerEntities3();
-            db.Friends.Add(fr);
-            db.SaveChanges();
+            if (!db.Friends.Any(x => (x.UserName == fr.UserName && x.Friend1 == fname) || (x.UserName == fname && x.Friend1 == fr.UserName)))
+            {
+                db.Friends.Add(fr);
+                db.SaveChanges();
+            }
 
 
             List<Post> ll = new List<Post>();
@@ -396,7 +421,7 @@ namespace EADprojectLanvetro.Controllers
             for (int i = 0; i < f.Count; i++)
             {
                 string uName = null;
-                if (f[i].UserName.Equals(login.UserName) || f[i].Friend1.Equals(login.UserName))
+                if ((f[i].UserName.Equals(login.UserName) || f[i].Friend1.Equals(login.UserName)) && f[i].Status.Equals("yes"))
                 {
                     if (f[i].UserName.Equals(login.UserName))
                     {
@@ -434,12 +459,13 @@ namespace EADprojectLanvetro.Controllers
 
         public ActionResult RegisterUser(User u)
         {
-            if (ModelState.IsValid)
+            if (ModelState.IsValid && repo.FirstPerson(u.UserName) == null)
             {
                 if (Session["user"] == null)
                 {
                     SocialCornerEntities3 db = new SocialCornerEntities3();
                     u.Status = "Ok";
+                    u.Password = Crypto.HashPassword(u.Password ?? "");
                     LogIn l = new LogIn();
                     l.Password = u.Password;
                     l.UserName = u.UserName;
@@ -505,7 +531,11 @@ namespace EADprojectLanvetro.Controllers
 
             SocialCornerEntities3 db = new SocialCornerEntities3();
             Post p = new Post();
-            p = db.Posts.First(x => x.PostId == id);
+            p = db.Posts.FirstOrDefault(x => x.PostId == id);
+            if (p == null)
+            {
+                return HttpNotFound();
+            }
             ViewBag.Comment = db.Comments.Where(x => x.PostId == id).Select(x => x);
             return View("UploadImg", p);
         }
