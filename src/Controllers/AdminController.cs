@@ -73,7 +73,7 @@ namespace EADprojectLanvetro.Controllers
             List<Post> po = new List<Post>();
             po = db.Posts.Where(x => x.UserName.Equals(UName)).Select(x => x).ToList();
             for(int i = 0; i < po.Count; i++){
-                int id = int.Parse(po[i].PostId.ToString());
+                int id = po[i].PostId;
                 List<Comment> com = db.Comments.Where(x => x.PostId == id).Select(x => x).ToList();
                 foreach(var ite in com){
                     db.Comments.Remove(ite);

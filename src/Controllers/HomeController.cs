@@ -323,29 +323,25 @@ namespace EADprojectLanvetro.Controllers
             }
 
 
-            List<Post> ll = new List<Post>();
-            List<Post> temp = db.Posts.Where(x => x.UserName.Equals(login.UserName)).Select(x => x).ToList();
             ViewBag.Comment = db.Comments.Select(x => x);
 
-            var log = new LogIn();
-            log = (LogIn)Session["user"];
             List<Friend> f = new List<Friend>();
             f = db.Friends.Select(x => x).ToList();
             List<User> l = new List<User>();
             List<User> l2 = new List<User>();
-            l2 = db.Users.Where(x => x.UserName != log.UserName).Select(x => x).ToList();
+            l2 = db.Users.Where(x => x.UserName != login.UserName).Select(x => x).ToList();
 
             for (int i = 0; i < f.Count; i++)
             {
                 string uName = null;
-                if (f[i].UserName == log.UserName || f[i].Friend1 == log.UserName)
+                if (f[i].UserName == login.UserName || f[i].Friend1 == login.UserName)
                 {
-                    if (f[i].UserName.Equals(log.UserName))
+                    if (f[i].UserName.Equals(login.UserName))
                     {
                         uName = f[i].Friend1;
                     }
 
-                    if (f[i].Friend1.Equals(log.UserName))
+                    if (f[i].Friend1.Equals(login.UserName))
                     {
                         uName = f[i].UserName;
                     }
@@ -363,7 +359,7 @@ namespace EADprojectLanvetro.Controllers
 
             if (f.Count == 0)
             {
-                return View("Others", db.Users.Where(x => x.UserName != log.UserName).Select(x => x).ToList());
+                return View("Others", db.Users.Where(x => x.UserName != login.UserName).Select(x => x).ToList());
             }
             return View("Others", l2);
         }
@@ -388,13 +384,8 @@ namespace EADprojectLanvetro.Controllers
             List<User> reqs = new List<User>();
             db.SaveChanges();
 
-            var log = new LogIn();
-            log = (LogIn)Session["user"];
-
-
-
             List<Friend> l4 = new List<Friend>();
-            var someFriends = db.Friends.Where(x => x.Friend1.Equals(log.UserName) && x.Status.Equals("no"));
+            var someFriends = db.Friends.Where(x => x.Friend1.Equals(login.UserName) && x.Status.Equals("no"));
             l4 = someFriends.Select(x => x).ToList();
             for (int i = 0; i < l4.Count; i++)
             {
@@ -488,7 +479,6 @@ namespace EADprojectLanvetro.Controllers
         {
             SocialCornerEntities3 db = new SocialCornerEntities3();
 
-            var posts = db.Posts.ToList();
             var login = (LogIn)Session["User"];
             ViewBag.All = db.Posts.Select(x => x).ToList();
             ViewBag.comment = db.Comments.ToList();
@@ -497,7 +487,6 @@ namespace EADprojectLanvetro.Controllers
         public ActionResult UserPost()//user post containing his friends post
         {
             SocialCornerEntities3 db = new SocialCornerEntities3();
-            var posts = db.Posts.ToList();
             var login = (LogIn)Session["User"];
             return View("SitePage", db.Posts.Where(x => x.UserName.Equals(login.UserName)).Select(x => x).ToList());
         }
