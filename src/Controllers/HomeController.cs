@@ -32,8 +32,8 @@ namespace EADprojectLanvetro.Controllers
             {
                 return View("Index");
             }
-            LogIn User = new LogIn();
-            User = (LogIn)Session["user"];
+            LogIn login = new LogIn();
+            login = (LogIn)Session["user"];
             var file = Request.Files["file"];
             if (file == null || !imageTypes.Contains(System.IO.Path.GetExtension(file.FileName).ToLower()))
             {
@@ -43,7 +43,7 @@ namespace EADprojectLanvetro.Controllers
             string path = Server.MapPath("/Images/" + fileName);
             file.SaveAs(path);
             newRecord.Path = "/Images/" + fileName;
-            string uName = User.UserName;
+            string uName = login.UserName;
             newRecord.UserName = uName;
             SocialCornerEntities3 db = new SocialCornerEntities3();
             repo.SavePost(newRecord);
@@ -200,11 +200,11 @@ namespace EADprojectLanvetro.Controllers
 
             for (int i = 0; i < f.Count; i++)
             {
-                string[] ss = f[i].Status.Split(' ');
+                string[] parts = f[i].Status.Split(' ');
                 string uName = null;
                 if (f[i].UserName.Equals(login.UserName) || f[i].Friend1.Equals(login.UserName))
                 {
-                    if (ss[0].Equals("yes"))
+                    if (parts[0].Equals("yes"))
                     {
                         if (f[i].UserName.Equals(login.UserName))
                         {
@@ -269,8 +269,8 @@ namespace EADprojectLanvetro.Controllers
             for (int i = 0; i < m.Count; i++)
             {
                 User uu = new User();
-                string rec = m[i].Sender;
-                uu = db.Users.Where(x => x.UserName.Equals(rec)).FirstOrDefault();
+                string sender = m[i].Sender;
+                uu = db.Users.Where(x => x.UserName.Equals(sender)).FirstOrDefault();
                 u.Add(uu);
             }
             ViewBag.Msg = m;
@@ -372,14 +372,14 @@ namespace EADprojectLanvetro.Controllers
             login = (LogIn)Session["user"];
 
             SocialCornerEntities3 db = new SocialCornerEntities3();
-            Friend fff = db.Friends.Where(x => x.Friend1.Equals(login.UserName) && x.UserName.Equals(fname) && x.Status.Equals("no")).FirstOrDefault();
-            if (fff == null)
+            Friend pending = db.Friends.Where(x => x.Friend1.Equals(login.UserName) && x.UserName.Equals(fname) && x.Status.Equals("no")).FirstOrDefault();
+            if (pending == null)
             {
                 ViewBag.Comment = db.Comments.Select(x => x);
                 return View("SitePage", db.Posts.Where(x => x.UserName.Equals(login.UserName)).Select(x => x).ToList());
             }
-            fff.Status = "yes";
-            db.Entry(fff).State = System.Data.Entity.EntityState.Modified;
+            pending.Status = "yes";
+            db.Entry(pending).State = System.Data.Entity.EntityState.Modified;
 
             List<User> reqs = new List<User>();
             db.SaveChanges();
@@ -479,7 +479,7 @@ namespace EADprojectLanvetro.Controllers
         {
             SocialCornerEntities3 db = new SocialCornerEntities3();
 
-            var login = (LogIn)Session["User"];
+            var login = (LogIn)Session["user"];
             ViewBag.All = db.Posts.Select(x => x).ToList();
             ViewBag.comment = db.Comments.ToList();
             return View("SitePage", db.Posts.Where(x => x.UserName.Equals(login.UserName)).Select(x => x).ToList());
@@ -487,7 +487,7 @@ namespace EADprojectLanvetro.Controllers
         public ActionResult UserPost()//user post containing his friends post
         {
             SocialCornerEntities3 db = new SocialCornerEntities3();
-            var login = (LogIn)Session["User"];
+            var login = (LogIn)Session["user"];
             return View("SitePage", db.Posts.Where(x => x.UserName.Equals(login.UserName)).Select(x => x).ToList());
         }
         
