@@ -17,6 +17,15 @@ namespace EADprojectLanvetro.Controllers
             repo = obj;
         }
         private static readonly string[] imageTypes = { ".jpg", ".jpeg", ".png", ".gif", ".bmp", ".webp" };
+        // A unique name for an uploaded image under /Images; null for no file or one that is no image.
+        private static string ImageName(HttpPostedFileBase file)
+        {
+            if (file == null || !imageTypes.Contains(System.IO.Path.GetExtension(file.FileName).ToLower()))
+            {
+                return null;
+            }
+            return Guid.NewGuid() + "_" + System.IO.Path.GetFileName(file.FileName);
+        }
         private static readonly string[] openActions = { "Index", "About", "LearnMore", "SignUp", "LogIn", "Logout", "RegisterUser", "ValidateUserName", "AddPost", "UploadImg" };
         protected override void OnActionExecuting(ActionExecutingContext filterContext)
         {
@@ -35,11 +44,11 @@ namespace EADprojectLanvetro.Controllers
             LogIn login = new LogIn();
             login = (LogIn)Session["user"];
             var file = Request.Files["file"];
-            if (file == null || !imageTypes.Contains(System.IO.Path.GetExtension(file.FileName).ToLower()))
+            var fileName = ImageName(file);
+            if (fileName == null)
             {
                 return RedirectToAction("SitePage");
             }
-            var fileName = Guid.NewGuid() + "_" + System.IO.Path.GetFileName(file.FileName);
             string path = Server.MapPath("/Images/" + fileName);
             file.SaveAs(path);
             newRecord.Path = "/Images/" + fileName;
@@ -67,11 +76,11 @@ namespace EADprojectLanvetro.Controllers
             LogIn login = new LogIn();
             login = (LogIn)Session["user"];
             var file = Request.Files["file"];
-            if (file == null || !imageTypes.Contains(System.IO.Path.GetExtension(file.FileName).ToLower()))
+            var fileName = ImageName(file);
+            if (fileName == null)
             {
                 return RedirectToAction("SitePage");
             }
-            var fileName = Guid.NewGuid() + "_" + System.IO.Path.GetFileName(file.FileName);
             string path = Server.MapPath("/Images/" + fileName);
             file.SaveAs(path);
            
@@ -91,11 +100,11 @@ namespace EADprojectLanvetro.Controllers
             LogIn login = new LogIn();
             login = (LogIn)Session["user"];
             var file = Request.Files["file"];
-            if (file == null || !imageTypes.Contains(System.IO.Path.GetExtension(file.FileName).ToLower()))
+            var fileName = ImageName(file);
+            if (fileName == null)
             {
                 return RedirectToAction("SitePage");
             }
-            var fileName = Guid.NewGuid() + "_" + System.IO.Path.GetFileName(file.FileName);
             string path = Server.MapPath("/Images/" + fileName);
             file.SaveAs(path);
 
